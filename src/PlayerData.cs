@@ -70,7 +70,6 @@ public class PlayerData : MonoBehaviour
     {
         // The next line throws unless a FlexibleColorPicker exists in the scene.
         flexibleColorPicker = FindAnyObjectByType<FlexibleColorPicker>();
-        flexibleColorPicker.color = body.color;
 
         // Must run before the material assignments so saved colours reach the materials; with no
         // save file the inspector colours are used.
@@ -80,6 +79,9 @@ public class PlayerData : MonoBehaviour
         shirt.color = shirtColor;
         pants.color = pantsColor;
         shoes.color = shoesColor;
+        // Seeded after loading: FixedUpdate copies the picker into the body, so an earlier seed would
+        // replace the saved skin colour with the material's old one.
+        flexibleColorPicker.color = body.color;
     }
 
     // Start is called before the first frame update
