@@ -193,7 +193,7 @@ public class InteractionTests
     }
 
     [Fact]
-    public void StackIsFullOnlyWhenTheLastSlotIsFilled()
+    public void StackIsFullOnlyWhenTheLastSlotIsFilledAndIsPlacedByRightClick()
     {
         Play.Join();
         Play.Menu("MainSelector 1");
@@ -209,6 +209,12 @@ public class InteractionTests
         PickPlates(1);
         Assert.All(pick.plateSlots, s => Assert.Equal(1, s.transform.childCount));
         Assert.True(pick.stackFull);
+
+        var marker = Play.Find(Play.Player + "/GroundMarker").transform;
+        Play.Aim(Play.Body.position + new Vector3(-1.5f, 0, 0));
+        Play.Run("hold Mouse1", "key Mouse0", "release Mouse1", "wait 40");
+        Assert.Single(Engine.Objects, o => o.name == "StackParent(Clone)" && o.transform.position == marker.position && o.transform.childCount == 6);
+        Assert.Equal(State.idle, Play.Me.state);
     }
 
     [Fact]
