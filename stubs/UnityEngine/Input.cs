@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, A, C, D, E, S, V, W, Space, Tab, Escape, LeftShift, UpArrow, DownArrow, LeftArrow, RightArrow, Mouse0, Mouse1 }
+    public enum KeyCode { A, C, D, E, S, V, W, Space, Tab, Escape, LeftShift, UpArrow, DownArrow, LeftArrow, RightArrow, Mouse0, Mouse1 }
 
     public static class Input
     {
@@ -62,7 +62,7 @@ namespace UnityEngine
         public static float time => Engine.frame * 0.02f;
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public static class Cursor
     {

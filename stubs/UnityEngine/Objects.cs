@@ -23,7 +23,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => o != null;
         public override bool Equals(object o) => o is Object u ? this == u : o is null && this == null;
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        public override string ToString() => name;
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
