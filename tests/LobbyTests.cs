@@ -10,11 +10,12 @@ public class LobbyTests
     {
         Play.Start();
         Assert.True(Play.Find("LobbyPanel").activeInHierarchy);
-        Play.Run("set PlayerName text Ayse", "set RoomName text Oda", "set MaxPlayer text 6", "set RoomVisible isOn false",
+        Play.Run("set PlayerName text Ayse", "set RoomName text Oda", "set MaxPlayer text 6", "set RoomVisible isOn false", "set RoomCanEnter isOn false",
             "click NetworkManager EnterRoomForButton");
         Assert.Equal("Oda", PhotonNetwork.CurrentRoom.Name);
         Assert.Equal(6, PhotonNetwork.CurrentRoom.MaxPlayers);
         Assert.False(PhotonNetwork.CurrentRoom.IsVisible);
+        Assert.False(PhotonNetwork.CurrentRoom.IsOpen);
         Assert.Equal("Ayse", PhotonNetwork.NickName);
         Assert.False(Play.Find("LobbyPanel").activeSelf);
         Assert.False(Play.Find("LobbyCamera").activeSelf);

@@ -59,7 +59,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => 0.02f;
-        public static float time => Engine.frame * 0.02f;
+        internal static float time => Engine.frame * 0.02f;
     }
 
     public enum CursorLockMode { None, Locked }

@@ -91,7 +91,7 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public T GetComponentInParent<T>()
+        internal T GetComponentInParent<T>()
         {
             for (var t = transform; t is not null; t = t.parent)
                 if (t.gameObject.GetComponent<T>() is T found) return found;
@@ -126,7 +126,7 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.CompareTag(t);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
+        internal T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component

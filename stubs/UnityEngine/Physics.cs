@@ -17,8 +17,6 @@ namespace UnityEngine
     {
         public Collider collider { get; set; }
         public Vector3 point { get; set; }
-        public float distance { get; set; }
-        public Transform transform => collider?.transform;
     }
 
     public enum ForceMode { Force, Impulse }
@@ -56,11 +54,11 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
+        const float Mass = 1f;
         bool kinematic;
 
         public Vector3 velocity;
         public float drag;
-        public float mass = 1f;
         public bool freezeRotation;
 
         /// <summary>A kinematic body is moved only by its transform; it loses its speed.</summary>
@@ -76,7 +74,7 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            if (!kinematic) velocity += mode == ForceMode.Impulse ? force / mass : force / mass * Time.deltaTime;
+            if (!kinematic) velocity += mode == ForceMode.Impulse ? force / Mass : force / Mass * Time.deltaTime;
         }
     }
 
@@ -121,7 +119,7 @@ namespace UnityEngine
             {
                 if (!InMask(c, layerMask) || !Enter(origin, d, c.Min, c.Max, out float t, out Vector3 point) || t > best) continue;
                 best = t;
-                hitInfo = new RaycastHit { collider = c, distance = t, point = point };
+                hitInfo = new RaycastHit { collider = c, point = point };
             }
             return hitInfo.collider != null;
         }
