@@ -203,6 +203,7 @@ public class Activator : MonoBehaviourPun
                     care.PickObj(hit.collider.GetComponent<InOutCar>().inPos.gameObject, PlayerParent, false);
                     care.OpenCloseGameoject(playerMesh, false);
                     carCam.enabled = true;
+                    inOutCar = hit.collider.GetComponent<InOutCar>();
                 }
             }
         }
@@ -210,8 +211,8 @@ public class Activator : MonoBehaviourPun
         {
             if (Input.GetKeyDown(KeyCode.E))
             {
-                // inOutCar is only assigned on the driver path, so exiting depends on a driver
-                // entry having happened at some point.
+                // inOutCar is assigned on both entry paths; only a driver has the controller enabled.
+                bool driver = inOutCar.controller.enabled;
                 inOutCar.controller.enabled = false;
                 carCam.enabled = false;
                 // Uses the first exit position whose area check reports empty; if all are occupied
@@ -228,7 +229,11 @@ public class Activator : MonoBehaviourPun
                 // Restores the first-person camera height used outside the car.
                 playerRootCam.transform.localPosition = new Vector3(0, 1.3f, 0);
                 cr.state = State.idle;
-                care.ClosePhotonRig(inOutCar.controller.gameObject, true);
+                // A passenger leaving must not freeze the car under its driver.
+                if (driver)
+                {
+                    care.ClosePhotonRig(inOutCar.controller.gameObject, true);
+                }
                 care.ClosePhotonRig(PlayerParent, false);
             }
         }

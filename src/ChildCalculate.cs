@@ -40,7 +40,7 @@ public class ChildCalculate : MonoBehaviour
         else if (transform.childCount == 5)
         {
             col.center = new Vector3(0, 0.095f, 0);
-            col.size = new Vector3(2.07f, 0.05f, 0.5f);
+            col.size = new Vector3(2.07f, 0.26f, 0.5f);
         }
         else if (transform.childCount == 6)
         {

@@ -75,9 +75,8 @@ public class Market : MonoBehaviourPunCallbacks
 
     public void Buy(string objName )
     {
-        // The balance must exceed 300, yet each purchase costs 25: from 301 one buy leaves 276 and
-        // further buys are refused.
-        if (money > 300)
+        // Each purchase costs 25, so the balance must cover it.
+        if (money >= 25)
         {
             money -= 25;
             moneyText.text = money.ToString();

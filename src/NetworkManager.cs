@@ -62,7 +62,7 @@ public class NetworkManager : MonoBehaviourPunCallbacks
 
     public void EnterRoomForButton()
     {
-        if (maxPlayer.text == "")
+        if (!byte.TryParse(maxPlayer.text, out _))
         {
             maxPlayer.text = "4";
         }

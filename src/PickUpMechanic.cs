@@ -20,6 +20,7 @@ public class PickUpMechanic : MonoBehaviourPunCallbacks
     Activator act;
     public GameObject[] plateSlots;
     public bool stackObj, stackFull;
+    bool plateDrop;
     public PlayerAnim playerAnim;
 
 
@@ -154,9 +155,10 @@ public class PickUpMechanic : MonoBehaviourPunCallbacks
             care.DropObj(logPos.GetChild(0).gameObject, "Log");
             care.Fling(tempRb, flingCam.gameObject);
         }
-        if (cr.state == State.pickPlate && !stackObj)
+        // plateDrop keeps a second E from starting another drop while this one runs.
+        if (cr.state == State.pickPlate && !stackObj && !plateDrop)
         {
-
+            plateDrop = true;
             StartCoroutine(Corr());
             IEnumerator Corr()
             {
@@ -197,6 +199,7 @@ public class PickUpMechanic : MonoBehaviourPunCallbacks
                 // Builds a fresh holder for the next stack, since the previous one was thrown.
                 care.CreateObjWithParent(plateSlots[0].transform.parent.gameObject, plateSlots[0].transform.parent.gameObject, "StackParent", hand.rotation);
                 stackFull = false;
+                plateDrop = false;
             }
         }
     }

@@ -85,6 +85,7 @@ public class PlayerAnim : MonoBehaviour
         else
         {
             isWalk = false;
+            isSprint = false;
         }
         // Releasing Shift stops the sprint flag; the next frame with movement keys resets speed
         // through the walk branch.

@@ -294,21 +294,39 @@ public class PlayerData : MonoBehaviour
                     gender = 1;
                 }
                
+                // The mesh now shown takes the shared hair and shirt indices, which may have moved
+                // while the other one was shown.
                 if (gender == 0)
                 {
                     maleMesh.SetActive(false);
                     womenMesh.SetActive(true);
+                    for (int i = 0; i < womenHairs.Length; i++)
+                    {
+                        womenHairs[i].SetActive(i == hairValue);
+                    }
+                    for (int i = 0; i < womenShirts.Length; i++)
+                    {
+                        womenShirts[i].SetActive(i == shirtsValue);
+                    }
                 }
                 else 
                 {
                     womenMesh.SetActive(false);
                     maleMesh.SetActive(true);
+                    for (int i = 0; i < maleHairs.Length; i++)
+                    {
+                        maleHairs[i].SetActive(i == hairValue);
+                    }
+                    for (int i = 0; i < maleShirts.Length; i++)
+                    {
+                        maleShirts[i].SetActive(i == shirtsValue);
+                    }
                 }
                 break;
 
             case 1:
                 // Hair cycles 0 to 2 with wraparound. Only the current gender's array is
-                // refreshed; the other keeps its old active item even though the index is shared.
+                // refreshed; the other is refreshed when the gender toggles.
                 if (isRightButton)
                 {
                     if (gender == 1)

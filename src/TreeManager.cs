@@ -36,7 +36,7 @@ public class TreeManager : MonoBehaviourPunCallbacks, IPunObservable
     {
         ChangeMyTag();
         care.OpenCloseGameoject(this.gameObject, false);
-        targetState = true;
+        isDestroy = true;
     }
 
     public void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)

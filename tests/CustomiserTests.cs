@@ -49,6 +49,9 @@ public class CustomiserTests
         Assert.Equal(1, Data.shirtsValue);
         Assert.True(Play.Find("MaleShirt1").activeSelf);
         Assert.False(Play.Find("MaleShirt0").activeSelf);
+        Play.Run("click PlayerData changeType false", "click PlayerData changeType false", "click PlayerData GetGander true");
+        Assert.True(Play.Find("WomenShirt1").activeSelf);
+        Assert.False(Play.Find("WomenShirt0").activeSelf);
     }
 
     [Fact]

@@ -193,6 +193,22 @@ public class InteractionTests
     }
 
     [Fact]
+    public void StackColliderGrowsWithEveryItem()
+    {
+        Play.Join();
+        var stack = Play.Find(PlateHolder).transform.GetChild(6);
+        var col = stack.GetComponent<BoxCollider>();
+        float height = 0;
+        for (int i = 0; i < 6; i++)
+        {
+            new GameObject("Plate").transform.SetParent(stack);
+            Engine.Step();
+            Assert.True(col.size.y > height);
+            height = col.size.y;
+        }
+    }
+
+    [Fact]
     public void StackIsFullOnlyWhenTheLastSlotIsFilledAndIsPlacedByRightClick()
     {
         Play.Join();

@@ -33,6 +33,17 @@ public class LobbyTests
     }
 
     [Fact]
+    public void UnusablePlayerCountTakesFourPlayers()
+    {
+        Play.Start();
+        Play.Run("set MaxPlayer text abc", "click NetworkManager EnterRoomForButton");
+        Assert.Equal(4, PhotonNetwork.CurrentRoom.MaxPlayers);
+        Play.Start();
+        Play.Run("set MaxPlayer text 300", "click NetworkManager EnterRoomForButton");
+        Assert.Equal(4, PhotonNetwork.CurrentRoom.MaxPlayers);
+    }
+
+    [Fact]
     public void MaleChoiceSpawnsTheMaleAvatar()
     {
         Play.Start();

@@ -36,18 +36,18 @@ public class MarketTests
     }
 
     [Fact]
-    public void BuyingNeedsMoreThanThreeHundredAndTheBalanceIsKept()
+    public void BuyingNeedsThePriceAndTheBalanceIsKept()
     {
         var data = Play.NewData();
         Play.Start(data);
-        Play.Run("set Market money 301", "click Market Buy Box", "click Market Buy Box");
-        Assert.Equal(276, Shop.money);
-        Assert.Equal(1, Play.Count("Box(Clone)"));
-        Play.Run("set Market money 300", "click Market Buy Box");
-        Assert.Equal(300, Shop.money);
-        Assert.Equal(1, Play.Count("Box(Clone)"));
+        Play.Run("set Market money 50", "click Market Buy Box", "click Market Buy Box", "click Market Buy Box");
+        Assert.Equal(0, Shop.money);
+        Assert.Equal(2, Play.Count("Box(Clone)"));
+        Play.Run("set Market money 24", "click Market Buy Box");
+        Assert.Equal(24, Shop.money);
+        Assert.Equal(2, Play.Count("Box(Clone)"));
         Play.Start(data);
-        Assert.Equal(276, Shop.money);
-        Assert.Equal("276", Shop.moneyText.text);
+        Assert.Equal(0, Shop.money);
+        Assert.Equal("0", Shop.moneyText.text);
     }
 }

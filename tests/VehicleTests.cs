@@ -51,7 +51,7 @@ public class VehicleTests
     }
 
     [Fact]
-    public void PassengerRidesAlongWithoutTheWheel()
+    public void PassengerRidesAlongWithoutTheWheelAndGetsOut()
     {
         Play.Join();
         Play.Get<NetworkCare>("NetworkCare").PickObj(Play.Find("Car/Seat"), Play.Find("Box"), false);
@@ -62,6 +62,10 @@ public class VehicleTests
         Assert.Equal(Play.Find("Car/Seat").transform, Play.Body.parent);
         Assert.False(Play.Get<AVC.ArcadeVehicleController>("Car").enabled);
         Assert.Equal(0, Play.Get<PhotonView>("Car").OwnerActorNr);
+        Play.Run("key E", "wait 30");
+        Assert.Equal(State.idle, Play.Me.state);
+        Assert.Null(Play.Body.parent);
+        Assert.Equal(Play.Find("Car/ExitLeft").transform.position.x, Play.Body.position.x, 2);
     }
 
     [Fact]

@@ -16,7 +16,10 @@ public class WorldTests
         Play.Run("hold LeftShift", "wait");
         Assert.True(Anim.GetBool("run"));
         Assert.False(Anim.GetBool("walk"));
-        Play.Run("release LeftShift", "release W", "key C", "wait 10");
+        Play.Run("release W", "wait");
+        Assert.True(Anim.GetBool("idle"));
+        Assert.False(Anim.GetBool("run"));
+        Play.Run("key C", "release LeftShift", "wait 10");
         Assert.True(Anim.GetBool("idleSit"));
         Assert.Equal(0.57f, Play.Find(Play.Player + "/CamRoot/CamParent").transform.localPosition.y, 2);
         Play.Run("key Space");
