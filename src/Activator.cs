@@ -41,7 +41,7 @@ public class Activator : MonoBehaviourPun
     {
         // Every tag check below runs independently, so a collider whose tag matches none leaves
         // hitSomeOne unchanged from the previous frame; it only resets when the ray hits nothing.
-        if (Physics.Raycast(HitCam.position, HitCam.transform.forward, out hit, 6, layerMask) && photonView.IsMine)
+        if (Physics.Raycast(HitCam.position, HitCam.forward, out hit, 6, layerMask) && photonView.IsMine)
         {
             if (hit.collider.CompareTag("Door"))//open and colsed door
             {
@@ -182,7 +182,7 @@ public class Activator : MonoBehaviourPun
                     carCam.car = hit.collider.GetComponent<InOutCar>().controller.transform;
                     cr.state = State.inCar;
                     care.PickObj(hit.collider.GetComponent<InOutCar>().inPos.gameObject, PlayerParent, false);
-                    care.OpenCloseGameoject(playerMesh, false);
+                    care.OpenCloseGameObject(playerMesh, false);
                     carCam.enabled = true;
                     inOutCar = hit.collider.GetComponent<InOutCar>();
                     inOutCar.controller.enabled = true;
@@ -201,7 +201,7 @@ public class Activator : MonoBehaviourPun
                     carCam.car = hit.collider.GetComponent<InOutCar>().controller.transform;
                     cr.state = State.inCar;
                     care.PickObj(hit.collider.GetComponent<InOutCar>().inPos.gameObject, PlayerParent, false);
-                    care.OpenCloseGameoject(playerMesh, false);
+                    care.OpenCloseGameObject(playerMesh, false);
                     carCam.enabled = true;
                     inOutCar = hit.collider.GetComponent<InOutCar>();
                 }
@@ -225,9 +225,9 @@ public class Activator : MonoBehaviourPun
                         break;
                     }
                 }
-                care.OpenCloseGameoject(playerMesh.gameObject, true);
+                care.OpenCloseGameObject(playerMesh, true);
                 // Restores the first-person camera height used outside the car.
-                playerRootCam.transform.localPosition = new Vector3(0, 1.3f, 0);
+                playerRootCam.localPosition = new Vector3(0, 1.3f, 0);
                 cr.state = State.idle;
                 // A passenger leaving must not freeze the car under its driver.
                 if (driver)

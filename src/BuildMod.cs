@@ -34,7 +34,7 @@ public class BuildMod : MonoBehaviourPunCallbacks
     {
         // Placement reaches 15 units; when the ray misses, only the preview rotation is kept in
         // sync.
-        if (Physics.Raycast(HitCam.position, HitCam.transform.forward, out hit, 15, groundMask))
+        if (Physics.Raycast(HitCam.position, HitCam.forward, out hit, 15, groundMask))
         {
             if (snapObj == null)
             {
@@ -105,7 +105,7 @@ public class BuildMod : MonoBehaviourPunCallbacks
 
     void ReplaceObject(string s)
     {
-        care.CreateObj(groundHitObj.gameObject, s, putVector);
+        care.CreateObj(groundHitObj, s, putVector);
     }
 
     /// <summary>

@@ -26,7 +26,7 @@ public class Character : MonoBehaviourPunCallbacks
         }
         if (other.CompareTag("Platform"))
         {
-            care.PlatformUp(parent.gameObject, other.transform.gameObject);
+            care.PlatformUp(parent.gameObject, other.gameObject);
         }
 
     }

@@ -79,26 +79,26 @@ public class CustomSkin : MonoBehaviourPunCallbacks
         {
             for (int i = 0; i < maleHairs.Length; i++)
             {
-                care.OpenCloseGameoject(maleHairs[i].gameObject,false);
+                care.OpenCloseGameObject(maleHairs[i],false);
             }
-            care.OpenCloseGameoject(maleHairs[playerData.hairValue].gameObject,true);
+            care.OpenCloseGameObject(maleHairs[playerData.hairValue],true);
             for (int i = 0; i < maleShirts.Length; i++)
             {
-                care.OpenCloseGameoject(maleShirts[i].gameObject,false);
+                care.OpenCloseGameObject(maleShirts[i],false);
             }
-            care.OpenCloseGameoject(maleShirts[playerData.shirtsValue].gameObject,true);
+            care.OpenCloseGameObject(maleShirts[playerData.shirtsValue],true);
         }else 
         {
             for (int i = 0; i < womenHairs.Length; i++)
             {
-                care.OpenCloseGameoject(womenHairs[i].gameObject,false);
+                care.OpenCloseGameObject(womenHairs[i],false);
             }
-            care.OpenCloseGameoject(womenHairs[playerData.hairValue].gameObject,true);
+            care.OpenCloseGameObject(womenHairs[playerData.hairValue],true);
             for (int i = 0; i < womenShirts.Length; i++)
             {
-                care.OpenCloseGameoject(womenShirts[i].gameObject, false);
+                care.OpenCloseGameObject(womenShirts[i], false);
             }
-            care.OpenCloseGameoject(womenShirts[playerData.shirtsValue].gameObject,true);
+            care.OpenCloseGameObject(womenShirts[playerData.shirtsValue],true);
         }
 
     }

@@ -29,7 +29,7 @@ public class MarketInput : MonoBehaviourPunCallbacks
     void CheckMarketInteraction()
     {
         // Checks up to 10 units along the camera's forward axis, against layerMask only.
-        if (Physics.Raycast(HitCam.position, HitCam.transform.forward, out RaycastHit hit, 10f, layerMask))
+        if (Physics.Raycast(HitCam.position, HitCam.forward, out RaycastHit hit, 10f, layerMask))
         {
             if (hit.collider.CompareTag("Market") && cr.state == State.idle)
             {

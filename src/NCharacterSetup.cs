@@ -34,9 +34,9 @@ public class NCharacterSetup : MonoBehaviourPun
         camRoot.SetActive(false);
 
         fpc.enabled = false;
-        playerCam.transform.SetParent(t);
-        playerCam.transform.DOLocalMove(new Vector3(1.783f,0,0), 0.4f);
-        playerCam.transform.DOLocalRotateQuaternion(new Quaternion(-1.04308114e-07f, -0.70710688f, -1.11758695e-07f, 0.707106769f), 0.4f);
+        playerCam.SetParent(t);
+        playerCam.DOLocalMove(new Vector3(1.783f,0,0), 0.4f);
+        playerCam.DOLocalRotateQuaternion(new Quaternion(-1.04308114e-07f, -0.70710688f, -1.11758695e-07f, 0.707106769f), 0.4f);
 
         // Frees the cursor for shop UI; Character.Awake locked it.
         Cursor.lockState = CursorLockMode.None;

@@ -1,7 +1,5 @@
 using Photon.Pun;
 using System.Collections;
-using TMPro;
-using Unity.VisualScripting;
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -28,9 +26,9 @@ public class NetworkCare : MonoBehaviourPunCallbacks
 
     public void PickObj(GameObject hand , GameObject objToPick , bool savePos)
     {
-        var num = hand.GetPhotonView().ViewID;
-        var num2 = objToPick.GetPhotonView().ViewID;
-        photonView.RPC("SyncPickObj", RpcTarget.All, num, num2 , savePos);
+        var handViewID = hand.GetPhotonView().ViewID;
+        var objViewID = objToPick.GetPhotonView().ViewID;
+        photonView.RPC("SyncPickObj", RpcTarget.All, handViewID, objViewID , savePos);
     }
 
     [PunRPC]
@@ -104,8 +102,6 @@ public class NetworkCare : MonoBehaviourPunCallbacks
             movement.inHand = false;
             yield return new WaitForSeconds(0.3f);
             trView.enabled = true;
-            movement = null;
-            nav = null;
         }
         else
         {
@@ -116,23 +112,23 @@ public class NetworkCare : MonoBehaviourPunCallbacks
         }
    
 
-    public void CreateObj(GameObject Pos, string sad ,Quaternion eul)
+    public void CreateObj(GameObject Pos, string prefabName ,Quaternion rotation)
     {
-        photonView.RPC("CreateSync", RpcTarget.MasterClient , Pos.GetPhotonView().ViewID, sad ,eul);
+        photonView.RPC("CreateSync", RpcTarget.MasterClient , Pos.GetPhotonView().ViewID, prefabName ,rotation);
     }
 
     [PunRPC]
 
-    public void CreateSync(int hand, string sad , Quaternion eul)
+    public void CreateSync(int pos, string prefabName , Quaternion rotation)
     {
-        var pos = PhotonView.Find(hand);
-        if (pos == null || sad == null)
+        var posView = PhotonView.Find(pos);
+        if (posView == null || prefabName == null)
         {
             Debug.LogError("CreateSync: One or more parameters are null.");
            
             return;
         }
-        PhotonNetwork.InstantiateRoomObject(sad, pos.transform.position, eul);
+        PhotonNetwork.InstantiateRoomObject(prefabName, posView.transform.position, rotation);
     }
 
     
@@ -189,7 +185,7 @@ public class NetworkCare : MonoBehaviourPunCallbacks
 
     }
 
-    public void OpenCloseGameoject(GameObject g , bool s)
+    public void OpenCloseGameObject(GameObject g , bool s)
     {
        photonView.RPC("SetActiveFalseTrue" , RpcTarget.All , g.GetPhotonView().ViewID ,  s);
     }
@@ -226,14 +222,13 @@ public class NetworkCare : MonoBehaviourPunCallbacks
     void SyncFling(int gameObj , int cam)
     {
         var throwable = PhotonView.Find(gameObj);
-        var camE = PhotonView.Find(cam);
-        var camTr = camE.transform;
+        var camTr = PhotonView.Find(cam).transform;
         var rb = throwable.GetComponent<Rigidbody>();
         if (rb != null)
         {
 
 
-            Vector3 throwDirection = camTr.transform.forward;
+            Vector3 throwDirection = camTr.forward;
 
             rb.AddForce(throwDirection * 8f, ForceMode.Impulse);
         }
@@ -243,25 +238,25 @@ public class NetworkCare : MonoBehaviourPunCallbacks
         }
     }
 
-    public void CreateObjWithParent(GameObject Pos , GameObject parent , string sad ,Quaternion eul)
+    public void CreateObjWithParent(GameObject Pos , GameObject parent , string prefabName ,Quaternion rotation)
     {
-        photonView.RPC("CreateSyncWithParent", RpcTarget.MasterClient, Pos.GetPhotonView().ViewID , parent.GetPhotonView().ViewID , sad , eul);
+        photonView.RPC("CreateSyncWithParent", RpcTarget.MasterClient, Pos.GetPhotonView().ViewID , parent.GetPhotonView().ViewID , prefabName , rotation);
     }
 
     [PunRPC]
 
-    void CreateSyncWithParent(int pos, int parent , string sad ,Quaternion eul)
+    void CreateSyncWithParent(int pos, int parent , string prefabName ,Quaternion rotation)
     {
-        var parentO = PhotonView.Find(pos);
-        var pos1 = PhotonView.Find(parent);
-        if (parentO == null || sad == null)
+        var posView = PhotonView.Find(pos);
+        var parentView = PhotonView.Find(parent);
+        if (posView == null || prefabName == null)
         {
             Debug.LogError("CreateSyncWithParent: One or more parameters are null.");
             return;
         }
 
-        var obj= PhotonNetwork.InstantiateRoomObject(sad, parentO.transform.position , eul);
-        PickObj(pos1.gameObject, obj.gameObject ,false);
+        var obj= PhotonNetwork.InstantiateRoomObject(prefabName, posView.transform.position , rotation);
+        PickObj(parentView.gameObject, obj ,false);
         
 
 
@@ -310,15 +305,14 @@ public class NetworkCare : MonoBehaviourPunCallbacks
     }
 
     [PunRPC]
-    public void SyncMyColor(int pN, Vector3 colorVec, float alpha , int i)
+    public void SyncMyColor(int viewID, Vector3 colorVec, float alpha , int i)
     {
-        PhotonView photonView = PhotonView.Find(pN);
+        PhotonView photonView = PhotonView.Find(viewID);
         if (photonView != null)
         {
             SkinnedMeshRenderer renderer = photonView.GetComponent<SkinnedMeshRenderer>();
             Color color = new Color(colorVec.x, colorVec.y, colorVec.z, alpha);
-            var indis = i;
-            renderer.materials[indis].color = color;
+            renderer.materials[i].color = color;
            
         }
     }
@@ -337,32 +331,30 @@ public class NetworkCare : MonoBehaviourPunCallbacks
 
     IEnumerator SyncChangePosToNewPos(int currentObj ,  int newPos , Quaternion rot)
     {
-        var currwep = PhotonView.Find(currentObj);
-        var newpose = PhotonView.Find(newPos);
-        var trView = currwep.GetComponent<PhotonTransformView>();
+        var currentView = PhotonView.Find(currentObj);
+        var newPosView = PhotonView.Find(newPos);
+        var trView = currentView.GetComponent<PhotonTransformView>();
         yield return new WaitForFixedUpdate();
         // Adjust position and rotation on all clients
-        currwep.transform.parent = newpose.transform;
-        currwep.transform.localPosition = Vector3.zero;
-        currwep.transform.rotation = rot;
-        currwep.transform.parent = null;
+        currentView.transform.parent = newPosView.transform;
+        currentView.transform.localPosition = Vector3.zero;
+        currentView.transform.rotation = rot;
+        currentView.transform.parent = null;
         yield return new WaitForFixedUpdate();
 
-        if (currwep.GetComponent<Collider>() != null)
+        if (currentView.GetComponent<Collider>() != null)
         {
-            currwep.GetComponent<Collider>().enabled = true;
+            currentView.GetComponent<Collider>().enabled = true;
         }
 
         yield return new WaitForFixedUpdate();
-        if (currwep.name == "Chick(Clone)" || currwep.name == "Chick")
+        if (currentView.name == "Chick(Clone)" || currentView.name == "Chick")
         {
 
-            var movement = currwep.GetComponent<NpcMovements>();
-            var nav = currwep.GetComponent<NavMeshAgent>();
+            var movement = currentView.GetComponent<NpcMovements>();
+            var nav = currentView.GetComponent<NavMeshAgent>();
             nav.enabled = true;
             movement.inHand = false;
-            movement = null;
-            nav = null;
         }
 
         yield return new WaitForSeconds(0.3f);

@@ -54,7 +54,7 @@ public class PickUpMechanic : MonoBehaviourPunCallbacks
             }
 
         }
-        if (Physics.Raycast(HitCam.position, HitCam.transform.forward, out RaycastHit hit, 10, layerMask) && (cr.state == State.idle || cr.state == State.pickPlate) && photonView.IsMine)
+        if (Physics.Raycast(HitCam.position, HitCam.forward, out RaycastHit hit, 10, layerMask) && (cr.state == State.idle || cr.state == State.pickPlate) && photonView.IsMine)
         {
             if (hit.collider.CompareTag("pickuble") && cr.state != State.pickPlate) HandlePickup(hit);
 
@@ -116,7 +116,7 @@ public class PickUpMechanic : MonoBehaviourPunCallbacks
             {
                 if (plateSlots[i].transform.childCount == 0)
                 {
-                    care.PickObj(plateSlots[i].gameObject, hit.collider.gameObject, false);
+                    care.PickObj(plateSlots[i], hit.collider.gameObject, false);
                     o.enabled = false;
                     cr.state = State.pickPlate;
                     playerAnim.plate = true;
@@ -153,7 +153,7 @@ public class PickUpMechanic : MonoBehaviourPunCallbacks
             tempRb = logPos.GetChild(0).gameObject;
             cr.state = State.idle;
             care.DropObj(logPos.GetChild(0).gameObject, "Log");
-            care.Fling(tempRb, flingCam.gameObject);
+            care.Fling(tempRb, flingCam);
         }
         // plateDrop keeps a second E from starting another drop while this one runs.
         if (cr.state == State.pickPlate && !stackObj && !plateDrop)
@@ -175,8 +175,8 @@ public class PickUpMechanic : MonoBehaviourPunCallbacks
                 }
                 tempRb = plateSlots[0].transform.parent.GetChild(6).gameObject;
                 care.ObjEnabler(plateSlots[0].transform.parent.GetChild(6).gameObject, "StackParent");
-                care.DropObj(plateSlots[0].transform.parent.GetChild(6).gameObject.gameObject, "Untagged");
-                care.Fling(tempRb, flingCam.gameObject);
+                care.DropObj(plateSlots[0].transform.parent.GetChild(6).gameObject, "Untagged");
+                care.Fling(tempRb, flingCam);
                 tempRb = null;
                 // Leaves the state as pickPlate if a slot still holds a plate, otherwise idle.
                 for (int i = 0; i < plateSlots.Length; i++)

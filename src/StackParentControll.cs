@@ -39,7 +39,7 @@ public class StackParentControll : MonoBehaviourPunCallbacks
         if (!isfull && photonView.IsMine)
         {
             care.DestroyObjWithDelay(gameObject);
-            care.OpenCloseGameoject(this.gameObject, false);
+            care.OpenCloseGameObject(this.gameObject, false);
         }
 
         // Once the last child leaves, isfull goes false and the owner destroys this object on the

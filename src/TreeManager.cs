@@ -35,7 +35,7 @@ public class TreeManager : MonoBehaviourPunCallbacks, IPunObservable
     void SyncCutTree(bool targetState)
     {
         ChangeMyTag();
-        care.OpenCloseGameoject(this.gameObject, false);
+        care.OpenCloseGameObject(this.gameObject, false);
         isDestroy = true;
     }
 

@@ -50,19 +50,19 @@ public class UiManager : MonoBehaviourPunCallbacks
         build.InstantiateObject(i);
         build.constValue = i;
         cr.state = State.build;
-        care.OpenCloseGameoject(cr.hammer, true);
+        care.OpenCloseGameObject(cr.hammer, true);
     }
     public void ChangeMod(string type)
     {
         if (type == "Axe")
         {
             cr.state = State.axe;
-            care.OpenCloseGameoject(cr.axe, true);
+            care.OpenCloseGameObject(cr.axe, true);
         }
         else if (type == "Destroy")
         {
             cr.state = State.destroy;
-            care.OpenCloseGameoject(cr.destroyHammer, true);
+            care.OpenCloseGameObject(cr.destroyHammer, true);
         }
     }
 
@@ -99,9 +99,9 @@ public class UiManager : MonoBehaviourPunCallbacks
                 cr.state = State.idle;
                 sens.cameraSpeed = 2;
                 Cursor.lockState = CursorLockMode.None;
-                care.OpenCloseGameoject(cr.axe, false);
-                care.OpenCloseGameoject(cr.hammer, false);
-                care.OpenCloseGameoject(cr.destroyHammer, false);
+                care.OpenCloseGameObject(cr.axe, false);
+                care.OpenCloseGameObject(cr.hammer, false);
+                care.OpenCloseGameObject(cr.destroyHammer, false);
 
                 if (build.groundHitObj.transform.childCount == 1)
                 {
