@@ -103,9 +103,9 @@ public class BuildMod : MonoBehaviourPunCallbacks
     }
 
 
-    void ReplaceObject(string s)
+    void ReplaceObject(string prefabName)
     {
-        care.CreateObj(groundHitObj, s, putVector);
+        care.CreateObj(groundHitObj, prefabName, putVector);
     }
 
     /// <summary>

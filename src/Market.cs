@@ -36,13 +36,13 @@ public class Market : MonoBehaviourPunCallbacks
 
     }
 
-    public void GetComps(Transform plCam, Transform camParnt, GameObject camRot, FirstPersonController smpCont, GameObject playerG)
+    public void GetComps(Transform playerCam, Transform camParent, GameObject camRoot, FirstPersonController characterController, GameObject playerGo)
     {
-        playerCam = plCam;
-        camRoot = camRot;
-        camParent = camParnt;
-        characterController = smpCont;
-        playerGo = playerG;
+        this.playerCam = playerCam;
+        this.camRoot = camRoot;
+        this.camParent = camParent;
+        this.characterController = characterController;
+        this.playerGo = playerGo;
         // The first child must carry the shop Canvas; every method here looks it up the same way.
         transform.GetChild(0).GetComponent<Canvas>().gameObject.SetActive(true);
     }

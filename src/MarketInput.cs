@@ -51,9 +51,9 @@ public class MarketInput : MonoBehaviourPunCallbacks
             // Hands over the player's camera pieces so Market.CloseMarket can restore them.
             market.GetComps(characterSetup.playerCam, characterSetup.camParent, characterSetup.camRoot, characterSetup.fpc, parent.gameObject);
 
-            Canvas mC = hit.collider.transform.GetChild(0).GetComponent<Canvas>();
-            mC.worldCamera = characterSetup.playerCam.GetComponent<Camera>();
-            mC.GetComponent<GraphicRaycaster>().enabled = true;
+            Canvas marketCanvas = hit.collider.transform.GetChild(0).GetComponent<Canvas>();
+            marketCanvas.worldCamera = characterSetup.playerCam.GetComponent<Camera>();
+            marketCanvas.GetComponent<GraphicRaycaster>().enabled = true;
 
             characterSetup.OpenMarket(hit.collider.transform);
 

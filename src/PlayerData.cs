@@ -275,12 +275,12 @@ public class PlayerData : MonoBehaviour
     }
     
     /// <summary>
-    /// Steps the option for the selected part; isRigt picks the direction for hair and shirts and
+    /// Steps the option for the selected part; isRight picks the direction for hair and shirts and
     /// is ignored for gender. Parts 3 and 4 have nothing to step.
     /// </summary>
-    public void GetGander(bool isRigt)
+    public void GetGander(bool isRight)
     {
-        isRightButton = isRigt;
+        isRightButton = isRight;
         switch (typeValue)
         {
             case 0:
@@ -554,13 +554,13 @@ public class PlayerData : MonoBehaviour
     /// </summary>
     public void LoadJsonData()
     {
-        var json = Application.dataPath + "/jsonF";
+        var path = Application.dataPath + "/jsonF";
 
-        if (File.Exists(json))
+        if (File.Exists(path))
         {
-            var json2 = File.ReadAllText(json);
+            var json = File.ReadAllText(path);
 
-            CustomData customdata = JsonUtility.FromJson<CustomData>(json2);
+            CustomData customdata = JsonUtility.FromJson<CustomData>(json);
 
             bodyColor = customdata.bodyColor;
             hairColor = customdata.hairColor;

@@ -29,8 +29,8 @@ public class SnapManager : MonoBehaviour
             // always beats Infinity.
             foreach (Collider obj in colliders)
             {
-                Vector3 directionToEnemy = obj.transform.position;
-                float distance = Vector3.Distance(transform.position, directionToEnemy);
+                Vector3 objPosition = obj.transform.position;
+                float distance = Vector3.Distance(transform.position, objPosition);
 
                 if (distance < closestDistance)
                 {

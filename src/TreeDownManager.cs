@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Photon.Pun;
-using UnityEngine.UIElements;
 
 public class TreeDownManager : MonoBehaviourPunCallbacks
 {
@@ -28,10 +27,10 @@ public class TreeDownManager : MonoBehaviourPunCallbacks
         transform.parent.GetComponent<CapsuleCollider>().enabled = false;
         transform.parent.GetComponent<Rigidbody>().isKinematic = true;
 
-        StartCoroutine(delay());
+        StartCoroutine(SpawnLogs());
     }
 
-    IEnumerator delay()
+    IEnumerator SpawnLogs()
     {
         // Only the owner spawns the networked logs and destroys the trunk, so each log exists
         // once.
