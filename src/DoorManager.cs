@@ -43,7 +43,6 @@ public class DoorManager : MonoBehaviourPunCallbacks, IPunObservable
 
     private void OpenDoor()
     {
-        var t = transform;
         // inAction stays true for the one-second tween; OnPhotonSerializeView skips re-applying
         // state while it is set.
         inAction = true;
@@ -52,14 +51,14 @@ public class DoorManager : MonoBehaviourPunCallbacks, IPunObservable
         {
             if (carDoor)
             {
-                t.DOLocalRotateQuaternion(Quaternion.Euler(270, 0, 0), 1).OnComplete(() =>
+                transform.DOLocalRotateQuaternion(Quaternion.Euler(270, 0, 0), 1).OnComplete(() =>
                 {
                     inAction = false;
                 });
             }
             else
             {
-                t.DOLocalRotateQuaternion(Quaternion.Euler(0, -90, 0), 1).OnComplete(() =>
+                transform.DOLocalRotateQuaternion(Quaternion.Euler(0, -90, 0), 1).OnComplete(() =>
                 {
                     inAction = false;
                 });
@@ -67,7 +66,7 @@ public class DoorManager : MonoBehaviourPunCallbacks, IPunObservable
         }
         else
         {
-            t.DOLocalRotateQuaternion(Quaternion.Euler(0, 90, 0), 1).OnComplete(() =>
+            transform.DOLocalRotateQuaternion(Quaternion.Euler(0, 90, 0), 1).OnComplete(() =>
             {
                 inAction = false;
             });
@@ -77,20 +76,19 @@ public class DoorManager : MonoBehaviourPunCallbacks, IPunObservable
     private void CloseDoor()
     {
 
-        var t = transform;
         inAction = true;
         isOpen = false;
         // Car doors close about the X axis and house doors about Y, whichever side they are on.
         if (carDoor)
         {
-            t.DOLocalRotateQuaternion(Quaternion.Euler(357.87747f, 0, 0), 1).OnComplete(() =>
+            transform.DOLocalRotateQuaternion(Quaternion.Euler(357.87747f, 0, 0), 1).OnComplete(() =>
             {
                 inAction = false;
             });
         }
         else
         {
-            t.DOLocalRotateQuaternion(Quaternion.Euler(0, 0, 0), 1).OnComplete(() =>
+            transform.DOLocalRotateQuaternion(Quaternion.Euler(0, 0, 0), 1).OnComplete(() =>
             {
                 inAction = false;
             });

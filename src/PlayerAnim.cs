@@ -61,8 +61,7 @@ public class PlayerAnim : MonoBehaviour
             {
                 crounch = false;
             }
-            // Heights pair up by posture: 1.2 and 0.57 for crouched, 2.39 and 1.3 for standing.
-            float dis = crounch ? 1.2f : 2.39f;
+            // Camera height by posture: 0.57 crouched, 1.3 standing.
             float camMove = crounch ? 0.57f : 1.3f;
             cameraParent.DOLocalMoveY(camMove, 0.2f);
         }
@@ -99,7 +98,6 @@ public class PlayerAnim : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.C) && !isSprint)
         {
             crounch = !crounch;
-            float dis = crounch ? 1.2f : 2.39f;
             float camMove = crounch ? 0.57f : 1.3f;
             cameraParent.DOLocalMoveY(camMove, 0.2f);
         }

@@ -1,7 +1,6 @@
 // Stand-in for the game engine's events, UI and navigation modules (UnityEngine.Events, UnityEngine.UI,
-// UnityEngine.AI), with placeholders for UnityEngine.UIElements, UnityEngine.GraphicsBuffer and the
-// visual scripting package (Unity.VisualScripting). Not the real engine: the agent walks straight
-// across the ground plane y = 0.
+// UnityEngine.AI), and the one extension of the visual scripting package (Unity.VisualScripting) that
+// the files call. Not the real engine: the agent walks straight across the ground plane y = 0.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -87,18 +86,6 @@ namespace UnityEngine.AI
             transform.rotation = Quaternion.LookRotation(left, Vector3.up);
         }
     }
-}
-
-namespace UnityEngine.UIElements
-{
-    /// <summary>Placeholder: a file imports this namespace but uses nothing from it.</summary>
-    internal static class Placeholder { }
-}
-
-namespace UnityEngine
-{
-    /// <summary>Placeholder: a file imports it with "using static" but uses nothing from it.</summary>
-    public class GraphicsBuffer { }
 }
 
 namespace Unity.VisualScripting
