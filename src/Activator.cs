@@ -55,7 +55,7 @@ public class Activator : MonoBehaviourPun
             }
             if (hit.collider.CompareTag("CanDestroy"))
             {
-                DestyorObj(hit);
+                DestroyObj(hit);
                 hitSomeOne = true;
             }
             if (hit.collider.CompareTag("Cutter"))
@@ -119,7 +119,7 @@ public class Activator : MonoBehaviourPun
             }
         }
     }
-    void DestyorObj(RaycastHit hit)
+    void DestroyObj(RaycastHit hit)
     {
         if (cr.state == State.destroy)
         {

@@ -15,7 +15,7 @@ public class PickUpMechanic : MonoBehaviourPunCallbacks
     Character cr;
     public Transform hand;
     public Transform logPos;
-    GameObject tempRb;
+    GameObject flingObj;
     public GameObject flingCam;
     Activator act;
     public GameObject[] plateSlots;
@@ -150,10 +150,10 @@ public class PickUpMechanic : MonoBehaviourPunCallbacks
         // the log.
         if (logPos.childCount > 0 && !act.hitSomeOne)
         {
-            tempRb = logPos.GetChild(0).gameObject;
+            flingObj = logPos.GetChild(0).gameObject;
             cr.state = State.idle;
             care.DropObj(logPos.GetChild(0).gameObject, "Log");
-            care.Fling(tempRb, flingCam);
+            care.Fling(flingObj, flingCam);
         }
         // plateDrop keeps a second E from starting another drop while this one runs.
         if (cr.state == State.pickPlate && !stackObj && !plateDrop)
@@ -173,11 +173,11 @@ public class PickUpMechanic : MonoBehaviourPunCallbacks
 
                     }
                 }
-                tempRb = plateSlots[0].transform.parent.GetChild(6).gameObject;
+                flingObj = plateSlots[0].transform.parent.GetChild(6).gameObject;
                 care.ObjEnabler(plateSlots[0].transform.parent.GetChild(6).gameObject, "StackParent");
                 care.DropObj(plateSlots[0].transform.parent.GetChild(6).gameObject, "Untagged");
-                care.Fling(tempRb, flingCam);
-                tempRb = null;
+                care.Fling(flingObj, flingCam);
+                flingObj = null;
                 // Leaves the state as pickPlate if a slot still holds a plate, otherwise idle.
                 for (int i = 0; i < plateSlots.Length; i++)
                 {
